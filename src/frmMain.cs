@@ -12,8 +12,8 @@ namespace PocketCatalogue
 {
 	public class frmMain : Form
 	{
-		public static string PathToDatabase = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
-		public static string DatabaseName = "\\CatalogueDB.sdf";
+		public static string PathToDatabase = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
+		public static string DatabaseName = System.IO.Path.DirectorySeparatorChar + "CatalogueDB.sdf";
 
 		const int  kSplashUpdateInterval_ms  = 200;  // Polling rate
 		const int  kMinAmountOfSplashTime_ms = 2000; // Least amount of time splash will be displayed.

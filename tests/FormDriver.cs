@@ -1,0 +1,63 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PocketCatalogue.Tests
+{
+    // Starts frmMain on a new database, as Main does, and reaches the controls a user would.
+    public sealed class FormDriver : IDisposable
+    {
+        public readonly frmMain Form;
+
+        public FormDriver()
+        {
+            new Database(frmMain.PathToDatabase, frmMain.DatabaseName).DeleteDB();
+            Form = new frmMain();
+            Form.Show();
+            Application.DoEvents();
+        }
+
+        public T Get<T>(string name)
+        {
+            return (T)typeof(frmMain).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Form);
+        }
+
+        public int Count(string table)
+        {
+            return Form.myDB.ReturnInt32FromDatabaseQuery("SELECT COUNT(*) FROM " + table);
+        }
+
+        // Types the keyword, presses Go and reads the grid back as "Artist|Album" lines.
+        public string[] Search(string keyword)
+        {
+            Get<TextBox>("txtKeyword").Text = keyword;
+            Get<Button>("cmdSearch").PerformClick();
+            DataTable table = (DataTable)Get<DataGrid>("dgMusic").DataSource;
+            return table.Rows.Cast<DataRow>().Select(r => r["ArtistName"] + "|" + r["AlbumName"]).ToArray();
+        }
+
+        public static bool WaitFor(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (!condition())
+            {
+                if (DateTime.Now > end) return false;
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return true;
+        }
+
+        public void Dispose()
+        {
+            Form.Close();
+            Form.Dispose();
+        }
+    }
+}
