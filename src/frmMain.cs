@@ -500,7 +500,7 @@ namespace PocketCatalogue
 		{
 			this.ipMainPanel.Enabled = false;
 			util.ChangeVisibility(true, this.dgMusic);
-			util.BindDataGrid(this.dgMusic, this.txtKeyword.Text, this.myDB);
+			util.BindDataGrid(this.dgMusic, util.CleanFields(this.txtKeyword.Text), this.myDB);
 		}
 
 		private void txtKeyword_GotFocus(object sender, System.EventArgs e)

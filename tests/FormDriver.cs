@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Reflection;
@@ -15,8 +16,23 @@ namespace PocketCatalogue.Tests
     {
         public readonly frmMain Form;
 
+        // The captions of the message boxes shown, each closed as soon as it is up so that no
+        // test waits on one.
+        public readonly List<string> Messages = new List<string>();
+        private readonly System.Windows.Forms.Timer messageCloser = new System.Windows.Forms.Timer();
+
         public FormDriver()
         {
+            messageCloser.Interval = 100;
+            messageCloser.Tick += delegate
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToArray())
+                {
+                    Messages.Add(box.Text);
+                    box.Close();
+                }
+            };
+            messageCloser.Start();
             new Database(frmMain.PathToDatabase, frmMain.DatabaseName).DeleteDB();
             Form = new frmMain();
             Form.Show();
@@ -56,6 +72,7 @@ namespace PocketCatalogue.Tests
 
         public void Dispose()
         {
+            messageCloser.Dispose();
             Form.Close();
             Form.Dispose();
         }
