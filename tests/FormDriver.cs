@@ -49,11 +49,14 @@ namespace PocketCatalogue.Tests
             return Form.myDB.ReturnInt32FromDatabaseQuery("SELECT COUNT(*) FROM " + table);
         }
 
-        // Types the keyword, presses Go and reads the grid back as "Artist|Album" lines.
+        // Types the keyword, clicks Go, which takes the focus, and reads the grid back as
+        // "Artist|Album" lines.
         public string[] Search(string keyword)
         {
             Get<TextBox>("txtKeyword").Text = keyword;
-            Get<Button>("cmdSearch").PerformClick();
+            Button go = Get<Button>("cmdSearch");
+            go.Focus();
+            go.PerformClick();
             DataTable table = (DataTable)Get<DataGrid>("dgMusic").DataSource;
             return table.Rows.Cast<DataRow>().Select(r => r["ArtistName"] + "|" + r["AlbumName"]).ToArray();
         }
