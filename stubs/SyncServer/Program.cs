@@ -56,27 +56,32 @@ namespace SyncServer
                     return;
                 }
 
-                using (HttpListenerResponse response = context.Response)
-                {
-                    context.Request.InputStream.CopyTo(Stream.Null);
-                    if (context.Request.HttpMethod != "POST")
-                    {
-                        continue;
-                    }
-
-                    // The SOAPAction header names the operation: ".../webservices/GetDiscCount".
-                    string action = (context.Request.Headers["SOAPAction"] ?? "").Trim('"');
-                    string operation = action.Substring(action.LastIndexOf('/') + 1);
-                    object result = Answer(operation, catalogue);
-                    if (result == null)
-                    {
-                        response.StatusCode = 404;
-                        continue;
-                    }
-                    response.ContentType = "text/xml; charset=utf-8";
-                    WriteReply(response.OutputStream, operation, result);
-                }
+                Reply(context, catalogue);
+                // Close, not Dispose: Dispose drops the connection that the program keeps for
+                // its next call.
+                context.Response.Close();
             }
+        }
+
+        static void Reply(HttpListenerContext context, DataSet catalogue)
+        {
+            context.Request.InputStream.CopyTo(Stream.Null);
+            if (context.Request.HttpMethod != "POST")
+            {
+                return;
+            }
+
+            // The SOAPAction header names the operation: ".../webservices/GetDiscCount".
+            string action = (context.Request.Headers["SOAPAction"] ?? "").Trim('"');
+            string operation = action.Substring(action.LastIndexOf('/') + 1);
+            object result = Answer(operation, catalogue);
+            if (result == null)
+            {
+                context.Response.StatusCode = 404;
+                return;
+            }
+            context.Response.ContentType = "text/xml; charset=utf-8";
+            WriteReply(context.Response.OutputStream, operation, result);
         }
 
         static object Answer(string operation, DataSet catalogue)
