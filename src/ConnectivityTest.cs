@@ -32,6 +32,7 @@ namespace PocketCatalogue
 				//No worries the user is connected
 				bResult = true;
 			}	
+			myWebResponse.Close();
 		}
 		catch(System.Net.WebException)
 		{
@@ -43,8 +44,7 @@ namespace PocketCatalogue
 		}	
 		finally 
 		{
-			// The response is never closed here, so its connection is only freed when it is
-			// collected.
+			// A response that was read is closed above, which frees its connection.
 			myWebRequest = null;
 			myWebResponse = null;
 		}

@@ -58,6 +58,11 @@ namespace PocketCatalogue.Tests
                 string[] counts = Array.ConvertAll(new[] { "lblDiscsLocal", "lblAlbumsLocal", "lblDiscsServer", "lblAlbumsServer", "lblTracksServer" }, name => driver.Get<Label>(name).Text);
                 Assert.Equal(new[] { "1", "2", "2", "3", "4" }, counts);
                 Assert.True(driver.Get<Button>("cmdSync").Enabled);
+                // Each check frees its connection to the server, so the next one gets an answer.
+                for (int i = 0; i < 2; i++)
+                {
+                    Assert.True(new ConnectivityTest().IsWebAccessible());
+                }
             });
         }
 
