@@ -11,7 +11,7 @@ namespace PocketCatalogue
 {
     /// <summary>
     /// Wraps one SQL Server Compact file, opening a single connection lazily on first use and
-    /// keeping it open.
+    /// keeping it open until the file is deleted.
     /// </summary>
     public class Database
     {
@@ -70,6 +70,11 @@ public void DeleteDB()
     //if file db  exist
     if (File.Exists(_pathToDatabase + _databaseName))
     {
+        //close the connection first, which holds the file
+        if (conn != null)
+        {
+            conn.Close();
+        }
         //Delete db
         File.Delete(_pathToDatabase + _databaseName);
     }//end if
@@ -78,13 +83,12 @@ public void DeleteDB()
 //create tables
 public void CreateTables()
 {
-    //check if conn is null
-    if (conn == null)
+    //check if conn is null or not open
+    if (conn == null || conn.State != ConnectionState.Open)
     {
         //get connected
         GetConnected();
-        // The connection is opened only when it is first created; later calls reuse it as it
-        // stands.
+        // A new connection is made and opened whenever none is open; later calls reuse it.
         conn.Open();
     }//end if
 
@@ -120,8 +124,8 @@ public void CreateTables()
 //insert data into tables
 public void InsertDummyData()
 {
-    //check if conn is null
-    if (conn == null)
+    //check if conn is null or not open
+    if (conn == null || conn.State != ConnectionState.Open)
     {
         //get connected
         GetConnected();
@@ -181,8 +185,8 @@ public DataSet ReturnFilledDataSet(DataGrid dg, string sSqlString)
 {
     DataSet resultDataSet = new DataSet();
     
-    //check if conn is null
-    if (conn == null)
+    //check if conn is null or not open
+    if (conn == null || conn.State != ConnectionState.Open)
     {
         //get connected
         GetConnected();
@@ -214,27 +218,26 @@ public int ReturnInt32FromDatabaseQuery(string sSqlString)
 {
     int iResult = 0;
 
-    //check if conn is null
-    if (conn == null)
+    //check if conn is null or not open
+    if (conn == null || conn.State != ConnectionState.Open)
     {
         //get connected
         GetConnected();
         conn.Open();
     }//end if
 
+    SqlCeDataReader dataReader = null;
+
     try
     {
-        SqlCeDataReader dataReader;
-
         SqlCeCommand cmdCalendar = new SqlCeCommand(sSqlString, conn);
         dataReader = cmdCalendar.ExecuteReader();
 
-        // Only the first column of the first row is read; the result from a query returning no
-        // rows is not checked.
-        dataReader.Read();
-        iResult = Convert.ToInt32(dataReader[0]);
-
-        dataReader.Close();
+        // Only the first column of the first row is read; a query returning no rows gives 0.
+        if (dataReader.Read())
+        {
+            iResult = Convert.ToInt32(dataReader[0]);
+        }
 
         return iResult;
     }
@@ -245,6 +248,13 @@ public int ReturnInt32FromDatabaseQuery(string sSqlString)
         MessageBox.Show(sqlException.Message, "ReturnInt32FromDatabaseQuery - DB Error");
         return iResult;
     }
+    finally
+    {
+        if (dataReader != null)
+        {
+            dataReader.Close();
+        }
+    }
 
 }//end ReturnInt32FromDatabaseQuery
 
@@ -254,8 +264,8 @@ public int ExecuteSqlStatement(string sSqlString)
 {
     int iResult = 0;
 
-    //check if conn is null
-    if (conn == null)
+    //check if conn is null or not open
+    if (conn == null || conn.State != ConnectionState.Open)
     {
         //get connected
         GetConnected();

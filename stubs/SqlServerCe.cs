@@ -58,6 +58,16 @@ namespace System.Data.SqlServerCe
             SqlCeException.Wrap(() => { Connection.Open(); return 0; });
         }
 
+        public ConnectionState State
+        {
+            get { return Connection.State; }
+        }
+
+        public void Close()
+        {
+            Connection.Close();
+        }
+
         public SqlCeCommand CreateCommand()
         {
             return new SqlCeCommand(null, this);
