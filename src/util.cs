@@ -93,6 +93,7 @@ namespace PocketCatalogue
 						}
 						iCount += 1;
 					}
+					grfx.Dispose();
 					foreach(DataColumn dc in dt.Columns)
 					{
 						DataGridTextBoxColumn cs = new DataGridTextBoxColumn();
