@@ -230,8 +230,8 @@ public int ReturnInt32FromDatabaseQuery(string sSqlString)
 
     try
     {
-        SqlCeCommand cmdCalendar = new SqlCeCommand(sSqlString, conn);
-        dataReader = cmdCalendar.ExecuteReader();
+        SqlCeCommand cmd = new SqlCeCommand(sSqlString, conn);
+        dataReader = cmd.ExecuteReader();
 
         // Only the first column of the first row is read; a query returning no rows gives 0.
         if (dataReader.Read())
