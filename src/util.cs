@@ -48,8 +48,7 @@ namespace PocketCatalogue
 					strSQL += " WHERE a.ArtistName LIKE '%" + sSearchValue + "%' OR a.albumname LIKE '%" + sSearchValue + "%'";
 				}
 				strSQL += " ORDER BY a.artistname, a.albumname ";
-                DataSet ds = new DataSet();
-				ds = myDB.ReturnFilledDataSet(dg, strSQL);
+				DataSet ds = myDB.ReturnFilledDataSet(dg, strSQL);
 				dg.DataSource = ds.Tables[0];
 				dg.RowHeadersVisible = false;
 				FormatDataGrid(dg, ds);
@@ -62,27 +61,23 @@ namespace PocketCatalogue
 
 		public static void FormatDataGrid(DataGrid dg, DataSet ds)
 		{
-			Font dataGridFont = new Font("Tahoma", 7, FontStyle.Regular);
-			dg.Font = dataGridFont;
-			if(!(ds == null))
+			dg.Font = new Font("Tahoma", 7, FontStyle.Regular);
+			if(ds != null)
 			{
 				if(dg.TableStyles.Count > 0)
 				{
 					dg.TableStyles.Clear();
 				}
-				float dStylewidth = 0.0f;
-
 				foreach(DataTable dt in ds.Tables)
 				{
 					DataGridTableStyle ts = new DataGridTableStyle();
 					ts.MappingName = dt.TableName;
 					ArrayList columnWidths = new ArrayList();
 					Graphics grfx = dg.CreateGraphics();
-					Font f = dg.Font;
 					int iCount = 0;
 					foreach(DataColumn dc in dt.Columns)
 					{
-						grfx.MeasureString("W" + dc.Caption, f);
+						grfx.MeasureString("W" + dc.Caption, dg.Font);
 						if(iCount == 0)
 						{
 							columnWidths.Add(36);
@@ -98,10 +93,9 @@ namespace PocketCatalogue
 					{
 						DataGridTextBoxColumn cs = new DataGridTextBoxColumn();
 						cs.MappingName = dc.ColumnName;
-						cs.HeaderText = "" + dc.Caption;
-						cs.Width = Convert.ToInt32(Convert.ToSingle(columnWidths[dc.Ordinal]));
+						cs.HeaderText = dc.Caption;
+						cs.Width = (int)columnWidths[dc.Ordinal];
 						ts.GridColumnStyles.Add(cs);
-						dStylewidth += cs.Width;
 					}
 					dg.TableStyles.Add(ts);
 				}
